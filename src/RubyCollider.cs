@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so it only marks the objects that carry it.
+/// </summary>
+public class RubyCollider : MonoBehaviour
+{
+	
+}
