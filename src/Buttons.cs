@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using Notification;
+using static Notification;
 
 public class Buttons : MonoBehaviour {
 
@@ -144,7 +144,7 @@ public class Buttons : MonoBehaviour {
 	}
 
 	public void WatchAd () {
-		AdScheme.Instance.ShowVideoAd (VideoType.INCENTIVE_BONUS);
+		AdScheme.Instance.ShowVideoAd (VideoType.BONUS);
 	}
 
 }

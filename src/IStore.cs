@@ -1,4 +1,4 @@
-using Notification;
+using static Notification;
 using Soomla;
 using Soomla.Store;
 using System;

@@ -22,6 +22,7 @@ public class StairBox : MonoBehaviour {
     public int MAX_FREQUENCY_TO_SHOW_DIAMOND = 4;
 
     void OnEnable() {
+        GetStairInfos();
         for(int i = 0; i < stairInfos.Length; i++) {
             stairInfos[i].gameObject.SetActive(true);
             // Stairs are shown with hidden bodies. StairManager reveals the bodies one at a time

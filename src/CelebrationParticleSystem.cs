@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CelebrationParticleSystem : MonoBehaviour {
+
+    public void Disable() {
+        gameObject.SetActive(false);
+    }
+}

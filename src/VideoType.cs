@@ -1,0 +1,4 @@
+public enum VideoType {
+    REVIVAL_OFFER,
+    BONUS
+}
