@@ -32,13 +32,9 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object obj) { ((GameObject)obj).kept = true; }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Engine.Live())
-                foreach (Component c in go.components)
-                    if (c is T found) return found;
-            return null;
-        }
+        public static T FindObjectOfType<T>() where T : Object { return Engine.Live<T>().Find(found => true); }
+
+        public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Live<T>().ToArray(); }
     }
 
     public class GameObject : Object
