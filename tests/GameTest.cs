@@ -68,20 +68,16 @@ public abstract class GameTest : IDisposable
     protected static float Offset { get { return StairManager.Instance.lastActiveStair.Body.transform.localPosition.z; } }
 
     /// <summary>
-    /// Taps each moving stair when it passes the centre, at most one stair ahead of the ball,
-    /// until the score is reached.
+    /// Taps each moving stair when it passes the centre, once the ball is bound for the stair
+    /// before it, until the score is reached.
     /// </summary>
     protected static void PlayTo(int score)
     {
-        int taps = 0;
         for (int frame = 0; ScoreManager.score < score; frame++)
         {
             Assert.True(frame < 3000 && !GlobalData.isInGameOver, "the game stopped at " + ScoreManager.score);
-            if (GlobalData.isInGamePlay && StairManager.Instance.lastActiveStair.isToMove && Math.Abs(Offset) < 0.06f && taps <= ScoreManager.score + 1)
-            {
-                taps++;
-                Do("tap");
-            }
+            StairManager stairs = StairManager.Instance;
+            if (GlobalData.isInGamePlay && stairs.lastActiveStair.isToMove && Math.Abs(Offset) < 0.06f && stairs.lastFixedStair == GamePlay.Instance.currentNode.stair) Do("tap");
             else Host.Run(Engine.FrameTime);
         }
     }
