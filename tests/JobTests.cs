@@ -108,6 +108,7 @@ public class JobTests : GameTest
         Assert.True(GamePlay.Instance.isPlayed);
         Assert.True(GlobalData.isInGamePlay);
         Assert.Equal(score, ScoreManager.score);
+        Assert.Equal(0.8f, Difficulty.BALL_JUMP_DURATION);
     }
 
     [Fact]
