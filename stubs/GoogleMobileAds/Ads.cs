@@ -17,16 +17,9 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type;
-        public double Amount;
-    }
+    public class Reward : EventArgs { }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message;
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     public class BannerView
     {
@@ -93,7 +86,7 @@ namespace GoogleMobileAds.Api
                 return;
             }
             Console.WriteLine("[AdMob] rewarded video shown and watched to the end");
-            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            OnAdRewarded?.Invoke(this, new Reward());
         }
 
         internal static void Reset() { Instance = new RewardBasedVideoAd(); }

@@ -28,15 +28,13 @@ namespace Soomla.Store
 
     public class PurchaseWithMarket : PurchaseType
     {
-        public string ProductId;
-        public double Price;
-        public PurchaseWithMarket(string productId, double price) { ProductId = productId; Price = price; }
+        public PurchaseWithMarket(string productId, double price) { }
     }
 
     public class VirtualItem
     {
-        public string Name, Description, ID;
-        public VirtualItem(string name, string description, string id) { Name = name; Description = description; ID = id; }
+        public string ID;
+        public VirtualItem(string name, string description, string id) { ID = id; }
     }
 
     public class VirtualCurrency : VirtualItem

@@ -62,7 +62,7 @@ namespace UnityEngine
         public void Play() { isPlaying = true; }
     }
 
-    public enum TextureFormat { RGB24, RGBA32 }
+    public enum TextureFormat { RGB24 }
 
     public class Texture2D : Object
     {
