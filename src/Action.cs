@@ -14,11 +14,7 @@ public class Action {
         Color from = graphic.color;
         Color to = from;
         to.a = Mathf.Clamp01(alpha);
-        for (float t = 0; t < 1; ) {
-            t += Time.deltaTime / duration;
-            graphic.color = Color.Lerp(from, to, t);
-            yield return null;
-        }
+        return Over(duration, t => graphic.color = Color.Lerp(from, to, t));
     }
 
     public static IEnumerator FadeTo(GameObject target, float alpha, float duration) {
@@ -27,18 +23,19 @@ public class Action {
 
     public static IEnumerator ZoomTo(GameObject target, Vector3 scale, float duration) {
         Vector3 from = target.transform.localScale;
-        for (float t = 0; t < 1; ) {
-            t += Time.deltaTime / duration;
-            target.transform.localScale = Vector3.Lerp(from, scale, t);
-            yield return null;
-        }
+        return Over(duration, t => target.transform.localScale = Vector3.Lerp(from, scale, t));
     }
 
     public static IEnumerator Move(GameObject target, Vector3 position, float duration) {
         Vector3 from = target.transform.localPosition;
+        return Over(duration, t => target.transform.localPosition = Vector3.Lerp(from, position, t));
+    }
+
+    // Steps t from 0 to 1 over the duration, one step a frame.
+    static IEnumerator Over(float duration, System.Action<float> step) {
         for (float t = 0; t < 1; ) {
             t += Time.deltaTime / duration;
-            target.transform.localPosition = Vector3.Lerp(from, position, t);
+            step(t);
             yield return null;
         }
     }
