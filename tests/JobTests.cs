@@ -279,9 +279,13 @@ public class JobTests : GameTest
     public void LeaderboardAndAchievementsAreShown()
     {
         PlayerPrefs.SetInt("key_hs", 7);
+        PlayerPrefs.SetInt("CS_IS_LOGGED_IN", 1);
         StartPastTutorial();
+        Assert.DoesNotContain("signed in", Log.ToString());
         Do("press Leaderboard", "press Achievement");
-        Assert.Contains("[Play Games] leaderboard: LEADERBOARD_ID 7", Log.ToString());
+        Assert.Contains("[Play Games] signed in", Log.ToString());
+        Assert.Contains("[Play Games] leaderboard", Log.ToString());
+        Assert.Equal(7, PlayGamesPlatform.Instance.scores["LEADERBOARD_ID"]);
         Assert.Contains("[Play Games] achievements: none yet", Log.ToString());
     }
 
