@@ -68,16 +68,17 @@ public abstract class GameTest : IDisposable
     protected static float Offset { get { return StairManager.Instance.lastActiveStair.Body.transform.localPosition.z; } }
 
     /// <summary>
-    /// Taps each moving stair when it passes the centre, once the ball is bound for the stair
-    /// before it, until the score is reached.
+    /// Taps each moving stair when it passes the centre, at most two stairs ahead of the one the
+    /// ball is bound for, until the score is reached.
     /// </summary>
     protected static void PlayTo(int score)
     {
         for (int frame = 0; ScoreManager.score < score; frame++)
         {
             Assert.True(frame < 3000 && !GlobalData.isInGameOver, "the game stopped at " + ScoreManager.score);
-            StairManager stairs = StairManager.Instance;
-            if (GlobalData.isInGamePlay && stairs.lastActiveStair.isToMove && Math.Abs(Offset) < 0.06f && stairs.lastFixedStair == GamePlay.Instance.currentNode.stair) Do("tap");
+            Node bound = GamePlay.Instance.currentNode;
+            Stair fixedStair = StairManager.Instance.lastFixedStair;
+            if (GlobalData.isInGamePlay && StairManager.Instance.lastActiveStair.isToMove && Math.Abs(Offset) < 0.06f && (fixedStair == bound.stair || fixedStair == bound.nextNode.stair)) Do("tap");
             else Host.Run(Engine.FrameTime);
         }
     }
