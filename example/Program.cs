@@ -79,7 +79,8 @@ public static class Host
         for (int frame = 0; frame < Math.Round(seconds / Engine.FrameTime); frame++) Engine.Step();
     }
 
-    // As a button's OnClick: a public method of the game's scripts, without arguments.
+    // As a button's OnClick: a public method of the game's scripts, without arguments; the engine
+    // prints what it throws and goes on.
     static void Press(string objectName, string method)
     {
         foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour>())
@@ -87,7 +88,7 @@ public static class Host
             MethodInfo click = script.GetType().GetMethod(method, Type.EmptyTypes);
             if (click == null || click.IsStatic || click.DeclaringType.Assembly != typeof(Manage).Assembly) continue;
             if (objectName != null && script.gameObject.name != objectName) continue;
-            click.Invoke(script, null);
+            Engine.Call(script, method, () => { click.Invoke(script, null); return true; });
             return;
         }
         Console.WriteLine("There is no " + method + " to press here.");

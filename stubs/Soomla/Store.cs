@@ -24,9 +24,7 @@ namespace Soomla.Store
         VirtualCategory[] GetCategories();
     }
 
-    public class PurchaseType { }
-
-    public class PurchaseWithMarket : PurchaseType
+    public class PurchaseWithMarket
     {
         public PurchaseWithMarket(string productId, double price) { }
     }
@@ -44,19 +42,18 @@ namespace Soomla.Store
 
     public class PurchasableVirtualItem : VirtualItem
     {
-        public PurchaseType PurchaseType;
-        public PurchasableVirtualItem(string name, string description, string id, PurchaseType purchaseType) : base(name, description, id) { PurchaseType = purchaseType; }
+        public PurchasableVirtualItem(string name, string description, string id, PurchaseWithMarket purchaseType) : base(name, description, id) { }
     }
 
     public class VirtualGood : PurchasableVirtualItem
     {
-        public VirtualGood(string name, string description, string id, PurchaseType purchaseType) : base(name, description, id, purchaseType) { }
+        public VirtualGood(string name, string description, string id, PurchaseWithMarket purchaseType) : base(name, description, id, purchaseType) { }
     }
 
     // A good owned once and for all: its balance is 0 or 1.
     public class LifetimeVG : VirtualGood
     {
-        public LifetimeVG(string name, string description, string id, PurchaseType purchaseType) : base(name, description, id, purchaseType) { }
+        public LifetimeVG(string name, string description, string id, PurchaseWithMarket purchaseType) : base(name, description, id, purchaseType) { }
     }
 
     public class VirtualCurrencyPack { }
@@ -148,8 +145,7 @@ namespace Soomla.Store
         /// </summary>
         public static void BuyItem(string itemId)
         {
-            PurchasableVirtualItem item = Find(itemId) as PurchasableVirtualItem;
-            if (item == null || !(item.PurchaseType is PurchaseWithMarket)) throw new InvalidOperationException(itemId + " is not sold on the market");
+            PurchasableVirtualItem item = (PurchasableVirtualItem)Find(itemId);
             StoreEvents.PurchaseStarted(item);
             if (!SoomlaStore.MarketPays(item))
             {

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not the real engine): the world of scene objects, the script
 // lifecycle, the frame loop and the levels. The host (the example and the tests) registers a builder
-// for each level, makes prefabs, reports taps and runs frames through this class.
+// for each level, makes prefabs, reports taps and runs frames through this class. As in Unity, an
+// exception that a script throws is printed on one line, and the engine goes on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -118,7 +119,7 @@ namespace UnityEngine
             List<T> found = new List<T>();
             foreach (GameObject go in Live())
                 foreach (Component c in go.components)
-                    if (c is T t && (!(c is Behaviour b) || b.enabled)) found.Add(t);
+                    if (c is T t) found.Add(t);
             return found;
         }
 
@@ -133,12 +134,12 @@ namespace UnityEngine
             return found;
         }
 
-        static bool Alive(MonoBehaviour b) { return b.live && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy; }
+        static bool Alive(MonoBehaviour b) { return b.live && !b.destroyed && b.gameObject.activeInHierarchy; }
 
         internal static void Wake(MonoBehaviour b)
         {
             if (!b.awoken) { b.awoken = true; b.Send("Awake"); }
-            if (!b.live && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) { b.live = true; b.Send("OnEnable"); }
+            if (!b.live && !b.destroyed && b.gameObject.activeInHierarchy) { b.live = true; b.Send("OnEnable"); }
         }
 
         internal static void Activated(GameObject go, bool nowActive)
@@ -165,13 +166,29 @@ namespace UnityEngine
             return new Coroutine();
         }
 
-        // Runs a coroutine to its next yield; false once it has ended.
+        // Runs a coroutine to its next yield; false once it has ended or thrown.
         static bool Advance(Routine r)
         {
-            if (!r.body.MoveNext()) return false;
+            if (!Call(r.owner, r.body.GetType().Name.Trim('<').Split('>')[0], r.body.MoveNext)) return false;
             r.frame = frame;
             r.until = Time.time + (r.body.Current is WaitForSeconds wait ? wait.seconds : 0);
             return true;
+        }
+
+        /// <summary>
+        /// Runs a script's code, as every message, coroutine step, Invoke and button click does: an
+        /// exception that it throws is printed on one line (its type and message, the script and
+        /// the method), and the engine goes on. False when it threw.
+        /// </summary>
+        public static bool Call(MonoBehaviour script, string method, Func<bool> code)
+        {
+            try { return code(); }
+            catch (Exception e)
+            {
+                if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+                Console.WriteLine(e.GetType().Name + ": " + e.Message + " (" + script.GetType().Name + "." + method + ")");
+                return false;
+            }
         }
 
         /// <summary>

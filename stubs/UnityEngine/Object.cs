@@ -117,10 +117,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled = true;
-    }
+    public class Behaviour : Component { }
 
     public class MonoBehaviour : Behaviour
     {
@@ -133,7 +130,7 @@ namespace UnityEngine
             MethodInfo method;
             if (!methods.TryGetValue((GetType(), message), out method))
                 methods[(GetType(), message)] = method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (method != null) method.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value });
+            if (method != null) Engine.Call(this, message, () => { method.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value }); return true; });
         }
 
         public Coroutine StartCoroutine(System.Collections.IEnumerator routine) { return Engine.StartRoutine(this, routine); }

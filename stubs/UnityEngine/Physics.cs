@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration }
 
     public struct LayerMask
     {
@@ -17,29 +17,26 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
-        public float distance;
-        public Transform transform { get { return collider.transform; } }
     }
 
     public class Collider : Component
     {
-        public bool enabled = true, isTrigger;
+        public bool isTrigger;
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center, size = Vector3.one;
+        public Vector3 size = Vector3.one;
 
         // The ray's origin in the box's own frame, measured from its centre.
-        internal Vector3 Local(Vector3 point) { return Quaternion.Inverse(transform.rotation) * (point - transform.position) - center; }
+        internal Vector3 Local(Vector3 point) { return Quaternion.Inverse(transform.rotation) * (point - transform.position); }
 
         internal bool Holds(Vector3 local) { return Math.Abs(local.x) <= size.x / 2 && Math.Abs(local.y) <= size.y / 2 && Math.Abs(local.z) <= size.z / 2; }
 
         // The world-axis box around the rotated box.
         internal (Vector3 min, Vector3 max) Bounds()
         {
-            Vector3 middle = transform.position + transform.rotation * center, reach = Vector3.zero;
+            Vector3 middle = transform.position, reach = Vector3.zero;
             for (int corner = 0; corner < 8; corner++)
             {
                 Vector3 c = transform.rotation * new Vector3((corner & 1) == 0 ? size.x / 2 : -size.x / 2, (corner & 2) == 0 ? size.y / 2 : -size.y / 2, (corner & 4) == 0 ? size.z / 2 : -size.z / 2);
@@ -59,8 +56,7 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            float step = mode == ForceMode.Force || mode == ForceMode.Acceleration ? Engine.FrameTime : 1;
-            velocity += force * step / (mode == ForceMode.Force || mode == ForceMode.Impulse ? mass : 1);
+            velocity += force * Engine.FrameTime / (mode == ForceMode.Force ? mass : 1);
         }
     }
 
@@ -79,7 +75,7 @@ namespace UnityEngine
             float nearest = maxDistance;
             foreach (BoxCollider box in Engine.Live<BoxCollider>())
             {
-                if (!box.enabled || ((1 << box.gameObject.layer) & layerMask) == 0) continue;
+                if (((1 << box.gameObject.layer) & layerMask) == 0) continue;
                 Vector3 o = box.Local(origin), d = Quaternion.Inverse(box.transform.rotation) * direction.normalized;
                 if (box.Holds(o)) continue;
                 float enter = 0, exit = nearest;
@@ -93,7 +89,7 @@ namespace UnityEngine
                 }
                 if (enter > exit) continue;
                 nearest = enter;
-                hit = new RaycastHit { collider = box, distance = enter, point = origin + direction.normalized * enter };
+                hit = new RaycastHit { collider = box };
             }
             return hit.collider != null;
         }
@@ -113,12 +109,12 @@ namespace UnityEngine
                 float spin = Math.Min(body.angularVelocity.magnitude, body.maxAngularVelocity);
                 if (spin > 0) body.transform.rotation = Quaternion.AngleAxis(spin * dt * Mathf.Rad2Deg, body.angularVelocity) * body.transform.rotation;
             }
-            List<BoxCollider> triggers = Engine.Live<BoxCollider>().FindAll(box => box.enabled && box.isTrigger);
+            List<BoxCollider> triggers = Engine.Live<BoxCollider>().FindAll(box => box.isTrigger);
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             foreach (Rigidbody body in bodies)
             {
                 BoxCollider own = body.GetComponent<BoxCollider>();
-                if (own == null || !own.enabled) continue;
+                if (own == null) continue;
                 var a = own.Bounds();
                 foreach (BoxCollider trigger in triggers)
                 {
