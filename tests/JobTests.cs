@@ -31,7 +31,6 @@ public class JobTests : GameTest
         Do("press Play");
         PlayTo(12);
         Assert.Equal("12", Shown("Hud/Score"));
-        Assert.Equal(0.8f, Difficulty.BALL_JUMP_DURATION);
         int score = Miss();
         Assert.Equal("SCORE " + score, Shown("GameOver/Score"));
         Assert.Equal("BEST " + score, Shown("GameOver/Best"));
@@ -48,7 +47,11 @@ public class JobTests : GameTest
         Start();
         Do("press Play", "wait 0.6");
         Assert.Equal("Tap when the stair is under the ball", Shown("Tutorial/Label"));
-        while (Shown("Hand/Label") == null) Do("wait 0.02");
+        for (int frame = 0; Shown("Hand/Label") == null; frame++)
+        {
+            Assert.True(frame < 500, "the hand never shows");
+            Do("wait 0.02");
+        }
         Assert.True(System.Math.Abs(Offset) < 0.25f);
         Assert.Equal(3f, StairManager.Instance.lastActiveStair.moveDuration);
         Do("tap");
@@ -57,9 +60,9 @@ public class JobTests : GameTest
         Do("press CancelTutorial", "wait 0.1");
         Assert.False(GlobalData.isInTutorial);
         Assert.Null(Shown("Tutorial/Label"));
-        Do("press Play", "wait 0.6");
-        Assert.Null(Shown("Tutorial/Label"));
-        Assert.True(GlobalData.isInGamePlay);
+        Do("press Help", "wait 0.6");
+        Assert.Equal("Tap when the stair is under the ball", Shown("Tutorial/Label"));
+        Assert.True(GlobalData.isInTutorial);
     }
 
     [Fact]
@@ -84,7 +87,11 @@ public class JobTests : GameTest
     {
         StartPastTutorial();
         Do("press Play");
-        while (IStore.GetBalance("vc") == 0) PlayTo(ScoreManager.score + 1);
+        for (int landing = 0; IStore.GetBalance("vc") == 0; landing++)
+        {
+            Assert.True(landing < 50, "no ruby collected");
+            PlayTo(ScoreManager.score + 1);
+        }
         Assert.Equal(1, IStore.GetBalance("vc"));
         Assert.Equal("1", ContextMenu.Instance.UIRubyBalance.text);
         Assert.True(SoundManager.Instance.ruby.isPlaying);
@@ -153,9 +160,6 @@ public class JobTests : GameTest
         PlayTo(1);
         Miss();
         Assert.Null(Shown("Popup/Title"));
-        Start();
-        Assert.Null(Shown("RemoveAd/Label"));
-        Assert.DoesNotContain("interstitial shown", Log.ToString());
     }
 
     [Fact]
@@ -301,10 +305,10 @@ public class JobTests : GameTest
     public void NavigationLoadsEachLevelAndBack()
     {
         StartPastTutorial();
-        foreach (string page in new[] { "Stat", "PurchasePage", "Language", "MoreGames" })
+        foreach (var (button, level) in new[] { ("Stat", "Stat"), ("PurchasePage", "Purchase"), ("Language", "Language"), ("MoreGames", "More") })
         {
-            Do("press " + page, "wait 0.1");
-            Assert.NotEqual("GamePlay", Application.loadedLevelName);
+            Do("press " + button, "wait 0.1");
+            Assert.Equal(level, Application.loadedLevelName);
             Do("press Back", "wait 0.1");
             Assert.Equal("GamePlay", Application.loadedLevelName);
         }

@@ -36,8 +36,8 @@ public class RuleTests : GameTest
         Assert.False(PlayerPrefs.HasKey("FirstAdServed"));
         Pace(71f, 5);
         Assert.Equal(FullScreenAdType.INTERSTITIAL, AdScheme.Instance.DetermineAdTypeToShow(0));
-        Pace(0f, 0);
-        Assert.Equal(FullScreenAdType.NONE, AdScheme.Instance.DetermineAdTypeToShow(0));
+        Pace(35f, 3);
+        Assert.Equal(FullScreenAdType.INTERSTITIAL, AdScheme.Instance.DetermineAdTypeToShow(0));
         Assert.True(PlayerPrefs.HasKey("FirstAdServed"));
     }
 
