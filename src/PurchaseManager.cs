@@ -60,14 +60,18 @@ public class PurchaseManager : MonoBehaviour {
     public void CheckItems() {
         if (Application.loadedLevelName == "Purchase") {
 
-            for (int i = 0; i < itemPrefabs.Length; i++) {
+            for (int i = 0; i < currentItems.Length; i++) {
 
-                PlayerInfo info = itemPrefabs[i].GetComponent<PlayerInfo>();
+                PlayerInfo info = currentItems[i].GetComponent<PlayerInfo>();
 
                 Lock(info);
 
-                if (IStore.IsPurchased(itemPrefabs[i].name)) {
+                if (IStore.IsPurchased(currentItems[i].name)) {
                     Unlock(info);
+                }
+
+                if (currentItems[i].name == GetLastPlayerName()) {
+                    info.bg.sprite = selectedSprite;
                 }
             }
         }
@@ -204,7 +208,8 @@ public class PurchaseManager : MonoBehaviour {
             // SUCCESS CELEBRATE
             SoundManager.Instance.PlaySound(SoundManager.Instance.celebrate);
         } else {
-            // ERROR
+            // ERROR: PlayerInfo.Select deselected all, so the player in use is shown selected again.
+            CheckItems();
             SoundManager.Instance.PlaySound(SoundManager.Instance.notEnoughRuby);
             balanceInfoParent.transform.Find("Holder").gameObject.GetComponent<Animator>().SetTrigger("isTrigger");
         }

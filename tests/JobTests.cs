@@ -170,6 +170,10 @@ public class JobTests : GameTest
         Assert.Equal("Please wait...", Shown("Loading/Label"));
         Assert.Equal("Congratulations!", Shown("Popup/Title"));
         Assert.Equal("All your items have been restored.", Shown("Popup/Description"));
+        Do("press ClosePopUp", "press PurchasePage", "wait 0.1");
+        IStore.Give("char7", 1);
+        Do("press RestorePurchase", "wait 0.1");
+        Assert.False(Object.FindObjectsOfType<PlayerInfo>()[6].locker.activeSelf);
     }
 
     [Fact]
