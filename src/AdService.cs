@@ -94,10 +94,17 @@ public class AdService : MonoBehaviour
     }
     /// <summary>
     /// Each call builds a new AdMob interstitial object and also asks AppLovin to preload one.
+    /// RegisterEvents subscribes to the first object; each later one is subscribed here.
     /// </summary>
     private void FetchInterstitalAds()
     {
+        bool isRefetch = interstitial != null;
         interstitial = new InterstitialAd(ADMOB_INTERSTITIAL_UID);
+        if (isRefetch)
+        {
+            interstitial.OnAdClosed += OnInterstitalAdClosed;
+            interstitial.OnAdFailedToLoad += OnAdFailedToLoad;
+        }
         AdRequest request = new AdRequest.Builder().Build();
         interstitial.LoadAd(request);
         

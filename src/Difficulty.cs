@@ -45,6 +45,9 @@ public class Difficulty : MonoBehaviour {
 		{
 			MIN_STAIR_MOVE_DURATION = stairMoveMinDurationList[ScoreManager.score];
 			MAX_STAIR_MOVE_DURATION = stairMoveMaxDurationList[ScoreManager.score];
+		}
+		if(ballJumptDuration.ContainsKey(ScoreManager.score))
+		{
 			BALL_JUMP_DURATION = ballJumptDuration[ScoreManager.score];
 		}
 	}

@@ -217,5 +217,7 @@ public class SocialService : MonoBehaviour {
         tex.Apply();
 
         Services.API.ShareAPI.ShareImage(title, message, tex);
+        // ShareImage has encoded the pixels, so the texture is released.
+        Destroy(tex);
     }
 }

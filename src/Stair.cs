@@ -36,7 +36,7 @@ public class Stair : MonoBehaviour {
     /// </summary>
     static System.DateTime lastTimeToSpawn;
 
-    static int msBetweenTwoSpawns;
+    static double msBetweenTwoSpawns;
 
     void Start () {
         SetColor(ColorBank.Instance.stairMovementColor);
@@ -65,7 +65,7 @@ public class Stair : MonoBehaviour {
 
         // Milliseconds between the last two calls. SetPosition reads it to detect spawns in quick
         // succession.
-        msBetweenTwoSpawns = (int) difference.TotalMilliseconds;
+        msBetweenTwoSpawns = difference.TotalMilliseconds;
     }
 
     public void SetPosition() {

@@ -129,11 +129,12 @@ public class StairManager : MonoBehaviour {
             if (lastActiveStair.isRoot) {
                 lastActiveStair.isToMove = false;
 
-                lastActiveStair.node.nextNode.stair.Body.transform.localPosition = Vector3.zero;
-
                 lastActiveStair.SetColor(ColorBank.Instance.GetColor());
 
                 ActiveStairsBody();
+
+                // Centred after the advance, since its SetPosition would undo the centring.
+                lastActiveStair.Body.transform.localPosition = Vector3.zero;
             }
         }
     }
@@ -162,9 +163,10 @@ public class StairManager : MonoBehaviour {
         // spin.
         lastActiveStair.rb.maxAngularVelocity = 10;
 
-        lastActiveStair.rb.angularVelocity = lastActiveStair.Body.transform.InverseTransformVector(Vector3.back) * 10;
-
+        // A kinematic body ignores the spin, so it is made dynamic first.
         lastActiveStair.rb.isKinematic = false;
+
+        lastActiveStair.rb.angularVelocity = lastActiveStair.Body.transform.InverseTransformVector(Vector3.back) * 10;
 
         lastActiveStair.rb.AddForce(Vector3.down * 170f);
 

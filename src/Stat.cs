@@ -71,9 +71,9 @@ public class Stat : MonoBehaviour {
     }
 
     public static string GetTimeSpent() {
-        if (GetTotalTime().Hours >= 1) {
-            // Example: 3725 seconds becomes "1h 2m 5s".
-            return GetTotalTime().Hours + "h " + GetTotalTime().Minutes + "m " + GetTotalTime().Seconds + "s";
+        if (GetTotalTime().TotalHours >= 1) {
+            // Example: 3725 seconds becomes "1h 2m 5s". Whole days count as hours.
+            return (int) GetTotalTime().TotalHours + "h " + GetTotalTime().Minutes + "m " + GetTotalTime().Seconds + "s";
         } else if (GetTotalTime().Minutes >= 1 && GetTotalTime().Hours < 1) {
             return GetTotalTime().Minutes + "m " + GetTotalTime().Seconds + "s";
         }

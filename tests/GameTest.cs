@@ -43,6 +43,7 @@ public abstract class GameTest : IDisposable
         SetStatic(typeof(AdScheme), "LAST_AD_TIME_COUNTER", 0f);
         SetStatic(typeof(AdScheme), "IN_REVIVAL", false);
         SetStatic(typeof(IStoreEvents), "isRestoreTransactionInitialized", false);
+        SetStatic(typeof(AdService), "interstitial", null);
         Host.Start();
     }
 

@@ -27,8 +27,8 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object { return (T)(Object)Engine.Clone((GameObject)(Object)original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)(Object)Engine.Clone((GameObject)(Object)original, parent); }
 
-        // Takes effect at the end of the frame.
-        public static void Destroy(Object obj) { Engine.destroyQueue.Add((GameObject)obj); }
+        // Takes effect at the end of the frame. Other objects, such as textures, hold nothing here.
+        public static void Destroy(Object obj) { if (obj is GameObject gameObject) Engine.destroyQueue.Add(gameObject); }
 
         public static void DontDestroyOnLoad(Object obj) { ((GameObject)obj).kept = true; }
 
