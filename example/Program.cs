@@ -115,7 +115,7 @@ public static class Host
         {
             List<string> characters = new List<string>();
             foreach (PlayerInfo info in Object.FindObjectsOfType<PlayerInfo>())
-                characters.Add(info.name + (info.locker.activeSelf ? " locked" : " owned") + (info.bg.sprite == PurchaseManager.Insatnce.selectedSprite ? " (selected)" : ""));
+                characters.Add(info.name + (info.locker.activeSelf ? " locked" : " owned") + (info.bg.sprite == PurchaseManager.Instance.selectedSprite ? " (selected)" : ""));
             Console.WriteLine("  Characters: " + string.Join(", ", characters));
         }
     }

@@ -66,7 +66,7 @@ public class AdService : MonoBehaviour
     }
     private void InitInterstitialAds()
     {
-        FetchInterstitalAds();
+        FetchInterstitialAds();
     }
 
     void InitVideoAd()
@@ -82,7 +82,7 @@ public class AdService : MonoBehaviour
         // subscribing would throw.
         if (!IStore.IsPurchased(IStoreIDS.REMOVE_AD))
         {
-            interstitial.OnAdClosed += OnInterstitalAdClosed;
+            interstitial.OnAdClosed += OnInterstitialAdClosed;
             interstitial.OnAdFailedToLoad += OnAdFailedToLoad;
         }
 
@@ -96,13 +96,13 @@ public class AdService : MonoBehaviour
     /// Each call builds a new AdMob interstitial object and also asks AppLovin to preload one.
     /// RegisterEvents subscribes to the first object; each later one is subscribed here.
     /// </summary>
-    private void FetchInterstitalAds()
+    private void FetchInterstitialAds()
     {
         bool isRefetch = interstitial != null;
         interstitial = new InterstitialAd(ADMOB_INTERSTITIAL_UID);
         if (isRefetch)
         {
-            interstitial.OnAdClosed += OnInterstitalAdClosed;
+            interstitial.OnAdClosed += OnInterstitialAdClosed;
             interstitial.OnAdFailedToLoad += OnAdFailedToLoad;
         }
         AdRequest request = new AdRequest.Builder().Build();
@@ -147,12 +147,12 @@ public class AdService : MonoBehaviour
     /// Tells the AppLovin handler whether the last ad shown was an interstitial, so its
     /// VIDEOSTOPPED event is not counted as a finished rewarded video.
     /// </summary>
-    private static bool isIninterstitial;
+    private static bool isInInterstitial;
     public static void ShowInterstitialAd()
     {
         // Set before the purchase check, so a VIDEOSTOPPED event after any interstitial call is
         // never rewarded.
-        isIninterstitial = true;
+        isInInterstitial = true;
         if (!IStore.IsPurchased(IStoreIDS.REMOVE_AD))
         {
             // AppLovin is tried first and AdMob is the fallback. If neither is ready, nothing is
@@ -165,7 +165,7 @@ public class AdService : MonoBehaviour
             {
                 interstitial.Show();
             }
-            Instance.FetchInterstitalAds();
+            Instance.FetchInterstitialAds();
         }
     }
     /// <summary>
@@ -175,7 +175,7 @@ public class AdService : MonoBehaviour
     public static void ShowVideoAd(VideoType TYPE)
     {
         CURRENT_TYPE = TYPE;
-        isIninterstitial = false;
+        isInInterstitial = false;
         if (AppLovin.IsIncentInterstitialReady())
         {
             AppLovin.ShowRewardedInterstitial();
@@ -200,7 +200,7 @@ public class AdService : MonoBehaviour
         if (IStore.IsPurchased(IStoreIDS.REMOVE_AD))
         {
             HideBanner();
-            PurchaseManager.Insatnce.CheckToHideRemoveAd();
+            PurchaseManager.Instance.CheckToHideRemoveAd();
         }
     }
 
@@ -244,14 +244,14 @@ public class AdService : MonoBehaviour
     {
         VideoFinishedFully(true);
     }
-    private void OnInterstitalAdClosed(object sender, EventArgs args)
+    private void OnInterstitialAdClosed(object sender, EventArgs args)
     {
-        FetchInterstitalAds();
+        FetchInterstitialAds();
     }
 
     private void OnAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
-        FetchInterstitalAds();
+        FetchInterstitialAds();
     }
 
     #endregion
@@ -289,7 +289,7 @@ public class AdService : MonoBehaviour
         {
             VideoFinishedFully(false);
         }
-        else if (ev.Contains("VIDEOSTOPPED") && !isIninterstitial)
+        else if (ev.Contains("VIDEOSTOPPED") && !isInInterstitial)
         {
             // Counts as a full view only when the last show was a rewarded video.
             VideoFinishedFully(true);

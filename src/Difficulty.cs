@@ -26,7 +26,7 @@ public class Difficulty : MonoBehaviour {
 	};
 
 
-	public Dictionary<int, float> ballJumptDuration = new Dictionary<int, float>() {
+	public Dictionary<int, float> ballJumpDuration = new Dictionary<int, float>() {
 		{0, 1f},
 		{10, 0.8f},
 		{20, 0.7f},
@@ -46,9 +46,9 @@ public class Difficulty : MonoBehaviour {
 			MIN_STAIR_MOVE_DURATION = stairMoveMinDurationList[ScoreManager.score];
 			MAX_STAIR_MOVE_DURATION = stairMoveMaxDurationList[ScoreManager.score];
 		}
-		if(ballJumptDuration.ContainsKey(ScoreManager.score))
+		if(ballJumpDuration.ContainsKey(ScoreManager.score))
 		{
-			BALL_JUMP_DURATION = ballJumptDuration[ScoreManager.score];
+			BALL_JUMP_DURATION = ballJumpDuration[ScoreManager.score];
 		}
 	}
 

@@ -9,7 +9,7 @@ public class GamePlay : MonoBehaviour {
     public bool isPlayed;
     bool isStarted;
     bool isStairFallen;
-    bool isTaped;
+    bool isTapped;
 
     public bool isAvailableToTap = true;
     // Use this for initialization
@@ -67,10 +67,10 @@ public class GamePlay : MonoBehaviour {
 			ContextMenu.Instance.tutorialHand.SetActive(false);
 		}
 
-		if(Instance.isAvailableToTap && Input.GetMouseButtonDown(0) && !isTaped)
+		if(Instance.isAvailableToTap && Input.GetMouseButtonDown(0) && !isTapped)
 		{
 			Instance.isAvailableToTap = false;
-			isTaped = true;
+			isTapped = true;
 			tutorialNode = currentNode.nextNode;
 		}
 	}
@@ -88,21 +88,21 @@ public class GamePlay : MonoBehaviour {
 
 	public void MoveCamera(RaycastHit hit)
 	{
-		StairCollider curstairCollider = hit.collider.gameObject.GetComponent<StairCollider>();
+		StairCollider currentStairCollider = hit.collider.gameObject.GetComponent<StairCollider>();
 
-		if (curstairCollider != null && !Ball.Instance.isToRotate)
+		if (currentStairCollider != null && !Ball.Instance.isToRotate)
 		{
 			Ball.Instance.isToRotate = true;
 		}
-		if (hit.collider != null && curstairCollider != lastStairCollider)
+		if (hit.collider != null && currentStairCollider != lastStairCollider)
 		{
-            lastStairCollider = curstairCollider;
-			curstairCollider.stair.Body.SetActive(true);
-			CameraFollow.Instance.target = curstairCollider.stair.gameObject.transform;
-            if(GlobalData.isInTutorial && isTaped)
+            lastStairCollider = currentStairCollider;
+			currentStairCollider.stair.Body.SetActive(true);
+			CameraFollow.Instance.target = currentStairCollider.stair.gameObject.transform;
+            if(GlobalData.isInTutorial && isTapped)
             {
                 Instance.isAvailableToTap = false;
-                isTaped = false;
+                isTapped = false;
                 StairManager.Instance.ActiveStairsBody();
             }
 		}
@@ -111,7 +111,7 @@ public class GamePlay : MonoBehaviour {
 		{
 			return;
 		}
-		CheckStairFalling(curstairCollider);
+		CheckStairFalling(currentStairCollider);
 	}
 
 	public void CheckFalling()

@@ -86,9 +86,9 @@ public class IStoreEvents : MonoBehaviour
     /// This also fires when IStore.BuyWithVC takes currency, so the unlock check runs after virtual
     /// currency purchases too.
     /// </summary>
-    private void OnCurrencyBalanceChanged(VirtualCurrency vc, int amount, int am)
+    private void OnCurrencyBalanceChanged(VirtualCurrency vc, int balance, int amountAdded)
     {
-        PurchaseManager.Insatnce.UpdateBalance();
+        PurchaseManager.Instance.UpdateBalance();
 
         if (IncentiveService.Instance != null)
         {
@@ -119,7 +119,7 @@ public class IStoreEvents : MonoBehaviour
             Notify.OpenPopUp(Localize.Instance.GetTextValue(Localize.GetMemberName(() => Messages.oops)), Localize.Instance.GetTextValue(Localize.GetMemberName(() => Messages.there_was_a_problem_during_restore_purchase)), TYPE.ERROR);
         }
         // Items and ads are refreshed whether or not the restore succeeded.
-        PurchaseManager.Insatnce.CheckItems();
+        PurchaseManager.Instance.CheckItems();
         AdService.CheckToRemoveAd();
     }
 

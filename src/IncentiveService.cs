@@ -41,7 +41,7 @@ public class IncentiveService : MonoBehaviour {
 
     public void UnlockCharacter() {
         if (IsAbleToUnlock()) {
-            PurchaseManager.Insatnce.UnlockRandomCharacter();
+            PurchaseManager.Instance.UnlockRandomCharacter();
         }
     }
 
@@ -50,6 +50,6 @@ public class IncentiveService : MonoBehaviour {
     }
 
     bool IsAbleToUnlock() {
-        return IStore.GetBalance(IStoreIDS.VIRTUAL_CURRENCY) >= CHARACTER_PRICE && PurchaseManager.Insatnce.IsCharactersAvailable();
+        return IStore.GetBalance(IStoreIDS.VIRTUAL_CURRENCY) >= CHARACTER_PRICE && PurchaseManager.Instance.IsCharactersAvailable();
     }
 }

@@ -210,7 +210,7 @@ public class Notification : MonoBehaviour {
                     UIPAUSEImage.SetActive(true);
 
                     UIPAUSEImage.transform.localScale = PV.V_1_1_1;
-                    ShowingPopUP();
+                    ShowPopUpAtOnce();
                 }
                 break;
         }
@@ -327,7 +327,7 @@ public class Notification : MonoBehaviour {
     /// <summary>
     /// Shows the popup
     /// </summary>
-    void ShowingPopUP() {
+    void ShowPopUpAtOnce() {
 
         canvas.SetActive(true);
 

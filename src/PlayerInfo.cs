@@ -11,7 +11,7 @@ public class PlayerInfo : MonoBehaviour {
     public GameObject price, locker;
 
     public void Select() {
-        PurchaseManager.Insatnce.DeselectAll();
-        PurchaseManager.Insatnce.Select(this);
+        PurchaseManager.Instance.DeselectAll();
+        PurchaseManager.Instance.Select(this);
     }
 }

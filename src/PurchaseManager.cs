@@ -5,17 +5,17 @@ using UnityEngine.UI;
 
 public class PurchaseManager : MonoBehaviour {
 
-    private const string ITEM_HOLDER_NAME = "UICharacterItemHolder";
+    private const string ITEM_HOLDER_TAG = "UICharacterItemHolder";
 
-    private const string LAST_PLAYER_TAG = "p_LastPlayer";
+    private const string LAST_PLAYER_KEY = "p_LastPlayer";
     private const string BALANCE_TAG = "Balance";
 
-    public static PurchaseManager Insatnce;
+    public static PurchaseManager Instance;
 
     void Awake() {
-        if (Insatnce == null) {
+        if (Instance == null) {
             DontDestroyOnLoad(gameObject);
-            Insatnce = this;
+            Instance = this;
         } else {
             Destroy(gameObject);
         }
@@ -82,7 +82,7 @@ public class PurchaseManager : MonoBehaviour {
         CheckToHideRemoveAd();
 
         if (itemHolder == null) {
-            itemHolder = GameObject.FindGameObjectWithTag(ITEM_HOLDER_NAME);
+            itemHolder = GameObject.FindGameObjectWithTag(ITEM_HOLDER_TAG);
         }
 
         currentItems = new GameObject[itemPrefabs.Length];
@@ -180,11 +180,11 @@ public class PurchaseManager : MonoBehaviour {
 
     // SAVE / LOAD USE PLAYER
     void SaveLastPlayerName(PlayerInfo playerInfo) {
-        PlayerPrefs.SetString(LAST_PLAYER_TAG, playerInfo.gameObject.name);
+        PlayerPrefs.SetString(LAST_PLAYER_KEY, playerInfo.gameObject.name);
     }
 
     string GetLastPlayerName() {
-        return PlayerPrefs.GetString(LAST_PLAYER_TAG);
+        return PlayerPrefs.GetString(LAST_PLAYER_KEY);
     }
 
     public void Select(PlayerInfo info) {

@@ -202,8 +202,8 @@ public class StairManager : MonoBehaviour {
         lastActiveStair.moveDuration = 0.5f;
     }
 
-    Node GetNextNode(GameObject lastStairBox) {
-        return lastStairBox.GetComponent<StairBox>().stairInfos[0].node;
+    Node GetNextNode(GameObject stairBox) {
+        return stairBox.GetComponent<StairBox>().stairInfos[0].node;
     }
 
     void Deactive(GameObject stairBox) {
@@ -220,8 +220,8 @@ public class StairManager : MonoBehaviour {
     }
 
     void SetPosition(GameObject stairBox) {
-        var lastStairBox = lastSpawnedStair.GetComponent<StairBox>().stairs[lastSpawnedStair.GetComponent<StairBox>().stairs.Length - 1];
+        var lastStair = lastSpawnedStair.GetComponent<StairBox>().stairs[lastSpawnedStair.GetComponent<StairBox>().stairs.Length - 1];
 
-        stairBox.transform.position = lastStairBox.transform.position;
+        stairBox.transform.position = lastStair.transform.position;
     }
 }
