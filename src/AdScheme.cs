@@ -100,13 +100,13 @@ public class AdScheme : MonoBehaviour
     {
         // The first ad ever waits for 70 seconds of play. The flag is kept in PlayerPrefs, so this
         // wait happens once per install.
-        if (!PlayerPrefs.HasKey("FirstAdServed"))
+        if (!PlayerPrefs.HasKey(CONSTANT.KEY_FIRST_AD_SERVED))
         {
             if (LAST_AD_TIME_COUNTER < CONST_FIRST_AD_WAIT)
                 return FullScreenAdType.NONE;
 
             //means first full screen ad appeared.
-            PlayerPrefs.SetInt("FirstAdServed", 1);
+            PlayerPrefs.SetInt(CONSTANT.KEY_FIRST_AD_SERVED, 1);
         }
 
 
@@ -168,7 +168,7 @@ public class AdScheme : MonoBehaviour
     /// </summary>
     public bool IsToShowRevivalExpert(int score)
     {
-        return (score > CONST_REVIVAL_MIN_SCORE && score > (PlayerPrefs.GetInt("key_hs")) * CONST_REVIVAL_MIN_DISTANCE);
+        return (score > CONST_REVIVAL_MIN_SCORE && score > (PlayerPrefs.GetInt(CONSTANT.KEY_HS)) * CONST_REVIVAL_MIN_DISTANCE);
     }
 
     public void ShowVideoAd(VideoType TYPE)

@@ -64,7 +64,7 @@ public class Buttons : MonoBehaviour {
         IncentiveService.Instance.fbOption.SetActive(false);
         IncentiveService.Instance.CURRENT_OFFER = IncentiveService.OFFERS.FACEBOOK_LIKE;
         IncentiveService.Instance.DoCelebration();
-        Application.OpenURL("https://www.facebook.com/SampleGamePage");
+        Application.OpenURL(CONSTANT.FB_PAGE_LINK);
         Notification.Notify.ClosePopUp();
 	}
 

@@ -20,7 +20,7 @@ public class ContextMenu : MonoBehaviour {
         {
             Instance = this;
         }
-        UIRubyBalance.text = IStore.GetBalance("vc").ToString();
+        UIRubyBalance.text = IStore.GetBalance(IStoreIDS.VIRTUAL_CURRENCY).ToString();
     }
 
     void Start() {

@@ -162,7 +162,7 @@ public class PurchaseManager : MonoBehaviour {
         }
 
         if (balanceInfo != null)
-            balanceInfo.GetComponent<Text>().text = IStore.GetBalance("vc").ToString();
+            balanceInfo.GetComponent<Text>().text = IStore.GetBalance(IStoreIDS.VIRTUAL_CURRENCY).ToString();
 
         if (balanceInfoParent == null)
             balanceInfoParent = GameObject.FindGameObjectWithTag("StarInfo");
@@ -172,7 +172,7 @@ public class PurchaseManager : MonoBehaviour {
     public void UpdateBalance() {
 
         if (Application.loadedLevel == 0) {
-            ContextMenu.Instance.UIRubyBalance.text = IStore.GetBalance("vc").ToString();
+            ContextMenu.Instance.UIRubyBalance.text = IStore.GetBalance(IStoreIDS.VIRTUAL_CURRENCY).ToString();
         } else if (Application.loadedLevelName == "Purchase") {
             GetBalance();
         }

@@ -18,7 +18,7 @@ public class ScoreManager : MonoBehaviour {
 
     public static int highScore {
         get {
-            return PlayerPrefs.GetInt("key_hs");
+            return PlayerPrefs.GetInt(CONSTANT.KEY_HS);
         }
     }
 
@@ -37,10 +37,10 @@ public class ScoreManager : MonoBehaviour {
 
     public void SaveHighScore() {
 
-        int hs = PlayerPrefs.GetInt("key_hs");
+        int hs = PlayerPrefs.GetInt(CONSTANT.KEY_HS);
 
         if (score > hs) {
-            PlayerPrefs.SetInt("key_hs", score);
+            PlayerPrefs.SetInt(CONSTANT.KEY_HS, score);
 
             if (hs > 0) {
                 ContextMenu.Instance.hsHolder.SetActive(true);
@@ -69,8 +69,8 @@ public class ScoreManager : MonoBehaviour {
 
     public static void GiveCurrency() {
 
-        IStore.Give("vc", 1);
+        IStore.Give(IStoreIDS.VIRTUAL_CURRENCY, 1);
 
-        ContextMenu.Instance.UIRubyBalance.text = IStore.GetBalance("vc").ToString();
+        ContextMenu.Instance.UIRubyBalance.text = IStore.GetBalance(IStoreIDS.VIRTUAL_CURRENCY).ToString();
     }
 }

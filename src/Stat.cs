@@ -51,7 +51,7 @@ public class Stat : MonoBehaviour {
     }
 
     public static string GetBestScore() {
-        return PlayerPrefs.GetInt("key_hs").ToString();
+        return PlayerPrefs.GetInt(CONSTANT.KEY_HS).ToString();
     }
 
     public static string GetTotalScore() {
