@@ -31,7 +31,7 @@ public class Buttons : MonoBehaviour {
 
 	public void Facebook () {
 		SoundManager.Instance.PlaySound (SoundManager.Instance.button);
-		IncentiveService.Instance.fbOption.SetActive (IncentiveService.Instance.fbOption.activeSelf? false : true);
+		IncentiveService.Instance.fbOption.SetActive (!IncentiveService.Instance.fbOption.activeSelf);
 	}
 
 	public void Help () {

@@ -33,7 +33,7 @@ public class IStoreEvents : MonoBehaviour
         if (!isRestoreTransactionInitialized)
         {
             isRestoreTransactionInitialized = true;
-            StoreEvents.OnRestoreTransactionsStarted += new StoreEvents.Action(OnRestoreTransactionsStarted);
+            StoreEvents.OnRestoreTransactionsStarted += OnRestoreTransactionsStarted;
             StoreEvents.OnRestoreTransactionsFinished += OnRestoreTransactionsFinished;
         }
     }

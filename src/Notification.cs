@@ -55,7 +55,7 @@ public class Notification : MonoBehaviour {
 
         StartCoroutine(ShowingProgressBar(isShown => {
 
-            isShowing(isShown == true ? true : false);
+            isShowing(isShown);
 
         }));
     }
@@ -239,7 +239,7 @@ public class Notification : MonoBehaviour {
 
         StartCoroutine(ClosingPopUp(isClosed => {
 
-            done(isClosed == true ? true : false);
+            done(isClosed);
 
         }));
     }

@@ -89,7 +89,7 @@ public class PurchaseManager : MonoBehaviour {
 
         for (int j = 0; j < itemPrefabs.Length; j++) {
 
-            GameObject item = Instantiate(itemPrefabs[j]) as GameObject;
+            GameObject item = Instantiate(itemPrefabs[j]);
             item.name = itemPrefabs[j].name;
             item.transform.parent = itemHolder.transform;
             item.transform.localScale = PV.V_1_1_1;
@@ -146,7 +146,7 @@ public class PurchaseManager : MonoBehaviour {
         if (Ball.Instance.ballEffect != null)
             Destroy(Ball.Instance.ballEffect);
 
-        GameObject effect = Instantiate(info.ballEffect) as GameObject;
+        GameObject effect = Instantiate(info.ballEffect);
         effect.transform.parent = Ball.Instance.transform;
         effect.transform.localPosition = Vector3.zero;
         effect.transform.localRotation = Quaternion.Euler(Vector3.zero);

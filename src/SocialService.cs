@@ -189,7 +189,7 @@ public class SocialService : MonoBehaviour {
     static bool IsAlreadyLoggedIn() {
         // Stored 0 means logged in. A missing key also reads 0, so a fresh install attempts
         // sign-in at startup.
-        return (PlayerPrefs.GetInt(IS_LOGGED_IN) == 0) ? true : false;
+        return PlayerPrefs.GetInt(IS_LOGGED_IN) == 0;
     }
 
     static void SetLoginStatus(bool loggedIn) {
@@ -197,7 +197,7 @@ public class SocialService : MonoBehaviour {
     }
 
     static bool IsAchievementAlreadyUnlocked(string id) {
-        return (PlayerPrefs.GetInt(id) == 1) ? true : false;
+        return PlayerPrefs.GetInt(id) == 1;
     }
 
     public void Share(string title, string message) {

@@ -99,7 +99,7 @@ public class Stair : MonoBehaviour {
         if (ruby != null) {
             ruby.gameObject.SetActive(false);
             // Range(0, 4) yields 0 to 3, so the ruby appears on about one stair in four.
-            ruby.gameObject.SetActive((UnityEngine.Random.Range(0, 4) == 0) ? true : false);
+            ruby.gameObject.SetActive(UnityEngine.Random.Range(0, 4) == 0);
         }
     }
 
