@@ -4,8 +4,8 @@ using UnityEngine;
 public class GameBehaviour {
 
     /// <summary>
-    /// A number in [0, max) that is not yet in used, then added to it; once all are used, used
-    /// starts over.
+    /// A number in [0, max) that is not in the used list yet, then added to it; once all are used,
+    /// the list starts over.
     /// </summary>
     public static int UniqueRandomNumber(int max, List<int> used) {
         if (used.Count >= max) {
