@@ -62,7 +62,9 @@ namespace Soomla.Store
 
     public static class StoreEvents
     {
-        public static event System.Action OnSoomlaStoreInitialized, OnRestoreTransactionsStarted;
+        public delegate void Action();
+
+        public static event Action OnSoomlaStoreInitialized, OnRestoreTransactionsStarted;
         public static event System.Action<PurchasableVirtualItem> OnItemPurchaseStarted, OnMarketPurchaseCancelled;
         public static event System.Action<PurchasableVirtualItem, string> OnItemPurchased;
         public static event System.Action<VirtualCurrency, int, int> OnCurrencyBalanceChanged;
